@@ -227,17 +227,17 @@ namespace PhreeqcCOM
         public static extern bool GetOutputFileOn(int ID);
 
         /* --------------------------------------------------------------------- */
-        /* FUNCTION GetErrorString (__cdecl for IPQ_API)*/
+        /* FUNCTION GetOutputString (__cdecl for IPQ_API)*/
         /* returns NULL if self id is bad*/
         /* --------------------------------------------------------------------- */
-        [DllImport("IPhreeqcCOM.dll", EntryPoint = "GetErrorString", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("IPhreeqcCOM.dll", EntryPoint = "GetOutputString", CallingConvention = CallingConvention.Cdecl)]
         private static extern IntPtr _GetOutputString(int ID);
 
         /* --------------------------------------------------------------------- */
-        /* FUNCTION GetErrorStringLine (__cdecl for IPQ_API)*/
+        /* FUNCTION GetOutputStringLine (__cdecl for IPQ_API)*/
         /* returns NULL if self id is bad*/
         /* --------------------------------------------------------------------- */
-        [DllImport("IPhreeqcCOM.dll", EntryPoint = "GetErrorStringLine", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("IPhreeqcCOM.dll", EntryPoint = "GetOutputStringLine", CallingConvention = CallingConvention.Cdecl)]
         private static extern IntPtr _GetOutputStringLine(int ID, int n);
 
         /* --------------------------------------------------------------------- */
@@ -335,19 +335,19 @@ namespace PhreeqcCOM
         /* --------------------------------------------------------------------- */
         /* FUNCTION GetVersionString (__cdecl for IPQ_API)*/
         /* --------------------------------------------------------------------- */
-        [DllImport("IPhreeqcCOM.dll", EntryPoint = "GetSelectedOutputFileName", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("IPhreeqcCOM.dll", EntryPoint = "GetVersionString", CallingConvention = CallingConvention.Cdecl)]
         private static extern IntPtr _GetVersionString(int ID);
 
         /* --------------------------------------------------------------------- */
         /* FUNCTION GetWarningString (__cdecl for IPQ_API)*/
         /* --------------------------------------------------------------------- */
-        [DllImport("IPhreeqcCOM.dll", EntryPoint = "GetSelectedOutputFileName", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("IPhreeqcCOM.dll", EntryPoint = "GetWarningString", CallingConvention = CallingConvention.Cdecl)]
         private static extern IntPtr _GetWarningString(int ID);
 
         /* --------------------------------------------------------------------- */
         /* FUNCTION GetWarningStringLine (__cdecl for IPQ_API)*/
         /* --------------------------------------------------------------------- */
-        [DllImport("IPhreeqcCOM.dll", EntryPoint = "GetSelectedOutputStringLine", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("IPhreeqcCOM.dll", EntryPoint = "GetWarningStringLine", CallingConvention = CallingConvention.Cdecl)]
         private static extern IntPtr _GetWarningStringLine(int ID, int n);
 
         /* --------------------------------------------------------------------- */

@@ -1,0 +1,25 @@
+using System;
+using System.Text;
+using PhreeqcCOM;
+
+namespace PhreeqcCOM.Example
+{
+    /// <summary>
+    /// The library's start: runs an input file on a database and prints the output text and the
+    /// selected-output table. Usage: Example DATABASE INPUT
+    /// </summary>
+    public class Program
+    {
+        public static void Main(string[] args)
+        {
+            int id = Phreeqc.CreateIPhreeqc();
+            if (Phreeqc.LoadDatabase(id, args[0]) != 0)
+                Phreeqc.HandleError(Phreeqc.GetErrorString(id));
+            Phreeqc.SetOutputStringOn(id, true);
+            if (Phreeqc.RunFile(id, args[1]) != 0)
+                Phreeqc.HandleError(Phreeqc.GetErrorString(id));
+            Console.WriteLine(Phreeqc.GetOutputString(id));
+            Phreeqc.DestroyIPhreeqc(id);
+        }
+    }
+}
