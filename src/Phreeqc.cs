@@ -517,11 +517,11 @@ namespace PhreeqcCOM
         {
             // The pointer refers to text held by the engine. It is copied at once and never freed
             // here, so the wrapper holds no native memory after returning.
-            IntPtr M = _GetComponent(ID, n);
+            IntPtr pv = _GetComponent(ID, n);
             // PtrToStringAnsi reads up to the first zero byte in the system ANSI code page. A NULL
             // pointer gives a null string, and Trim then throws NullReferenceException. So an
             // out-of-range n or an unknown ID surfaces as an exception, not an empty string.
-            return Marshal.PtrToStringAnsi(M).Trim();
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Returns the error file name as the engine reports it, trimmed of surrounding whitespace.
@@ -529,8 +529,8 @@ namespace PhreeqcCOM
         /// </summary>
         public static String GetErrorFileName(int ID)
         {
-            IntPtr M = _GetErrorFileName(ID);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetErrorFileName(ID);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Returns the whole error text of the instance, trimmed. The native call returns NULL for
@@ -538,8 +538,8 @@ namespace PhreeqcCOM
         /// </summary>
         public static String GetErrorString(int ID)
         {
-            IntPtr M = _GetErrorString(ID);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetErrorString(ID);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Reads one line of the error text. The line count comes from GetErrorStringLineCount,
@@ -547,16 +547,16 @@ namespace PhreeqcCOM
         /// </summary>
         public static String GetErrorStringLine(int ID, int n)
         {
-            IntPtr M = _GetErrorStringLine(ID, n);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetErrorStringLine(ID, n);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Returns the log file name, trimmed. A NULL pointer makes Trim throw.
         /// </summary>
         public static String GetLogFileName(int ID)
         {
-            IntPtr M = _GetLogFileName(ID);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetLogFileName(ID);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Returns the log text, trimmed. The native call gives NULL for an unknown ID, and then
@@ -564,8 +564,8 @@ namespace PhreeqcCOM
         /// </summary>
         public static String GetLogString(int ID)
         {
-            IntPtr M = _GetLogString(ID);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetLogString(ID);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Reads line n of the log text. The native call returns NULL when the ID is unknown or the
@@ -573,24 +573,24 @@ namespace PhreeqcCOM
         /// </summary>
         public static String GetLogStringLine(int ID, int n)
         {
-            IntPtr M = _GetLogStringLine(ID, n);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetLogStringLine(ID, n);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Returns the dump file name, trimmed. A NULL pointer makes Trim throw.
         /// </summary>
         public static String GetDumpFileName(int ID)
         {
-            IntPtr M = _GetDumpFileName(ID);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetDumpFileName(ID);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Returns the dump text, trimmed. For an unknown ID the native NULL makes Trim throw.
         /// </summary>
         public static String GetDumpString(int ID)
         {
-            IntPtr M = _GetDumpString(ID);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetDumpString(ID);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Reads line n of the dump text. The native call returns NULL for an unknown ID or a
@@ -598,16 +598,16 @@ namespace PhreeqcCOM
         /// </summary>
         public static String GetDumpStringLine(int ID, int n)
         {
-            IntPtr M = _GetDumpStringLine(ID, n);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetDumpStringLine(ID, n);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Returns the output file name, trimmed. A NULL pointer makes Trim throw.
         /// </summary>
         public static String GetOutputFileName(int ID)
         {
-            IntPtr M = _GetOutputFileName(ID);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetOutputFileName(ID);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Returns the text from the _GetOutputString import, trimmed. A NULL pointer makes Trim
@@ -615,8 +615,8 @@ namespace PhreeqcCOM
         /// </summary>
         public static String GetOutputString(int ID)
         {
-            IntPtr M = _GetOutputString(ID);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetOutputString(ID);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Returns line n from the _GetOutputStringLine import, trimmed. A NULL pointer makes Trim
@@ -624,8 +624,8 @@ namespace PhreeqcCOM
         /// </summary>
         public static String GetOutputStringLine(int ID, int n)
         {
-            IntPtr M = _GetOutputStringLine(ID, n);
-            return Marshal.PtrToStringAnsi(M).Trim();
+            IntPtr pv = _GetOutputStringLine(ID, n);
+            return Marshal.PtrToStringAnsi(pv).Trim();
         }
         /// <summary>
         /// Returns the selected-output file name, trimmed. A NULL pointer makes Trim throw.
