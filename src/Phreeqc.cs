@@ -662,8 +662,7 @@ namespace PhreeqcCOM
             // The call's status says whether pVAR was filled. IPQ_INVALIDROW and IPQ_INVALIDCOL
             // mark an index outside the selected-output table, and IPQ_BADINSTANCE marks an
             // unknown ID.
-            IPQ_RESULT result = _GetSelectedOutputValue(ID, row, col, ref pVAR);
-            return result;
+            return _GetSelectedOutputValue(ID, row, col, ref pVAR);
         }
         /// <summary>
         /// Returns the text from the _GetVersionString import, trimmed. A NULL pointer makes Trim
