@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PhreeqcCOM.Tests
 {
-    /// <summary>Instances, databases, runs and the version: jobs 1 to 5 and 16.</summary>
+    /// <summary>Instances, databases, runs and the version.</summary>
     public class EngineTests
     {
         const string Input = "SOLUTION 1\n pH 8\n Ca 1\nEND\n";

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace PhreeqcCOM.Tests
 {
-    /// <summary>The example program, run as its user runs it: job 17 and the library's start.</summary>
+    /// <summary>The example program, the library's start, run as its user runs it.</summary>
     public class ExampleTests
     {
         static (int, string) Example(params string[] args)

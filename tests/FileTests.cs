@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PhreeqcCOM.Tests
 {
-    /// <summary>The log and dump texts, and the files that a run writes: jobs 9 to 11.</summary>
+    /// <summary>The log and dump texts, and the files that a run writes.</summary>
     public class FileTests
     {
         const string Input = "SELECTED_OUTPUT\n -totals Ca\nSOLUTION 1\n Ca 2\nEND\nSOLUTION 4\n units umol/kgw\n pH 6.5\n Na 30\nDUMP\n";

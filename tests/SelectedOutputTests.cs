@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PhreeqcCOM.Tests
 {
-    /// <summary>Selected output as a table and as text, several user numbers, components: jobs 12 to 15.</summary>
+    /// <summary>Selected output as a table and as text, several user numbers, components.</summary>
     public class SelectedOutputTests
     {
         const string Input = "SELECTED_OUTPUT\n -pH\n -totals Ca Na\nSOLUTION 1\n pH 8\n Ca 2\nSOLUTION 2\n Na 1\n Cl 1\nEND\n";

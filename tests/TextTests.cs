@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PhreeqcCOM.Tests
 {
-    /// <summary>The output, error and warning texts: jobs 6 to 8.</summary>
+    /// <summary>The output, error and warning texts.</summary>
     public class TextTests
     {
         [Fact]
